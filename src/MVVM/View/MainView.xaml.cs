@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using launcher.MVVM.ViewModel;
 
 namespace launcher.MVVM.View
 {
@@ -26,6 +27,12 @@ namespace launcher.MVVM.View
         {
             // Minimizes the application's main window.
             Application.Current.MainWindow.WindowState = WindowState.Minimized;
+        }
+
+        private void SettingsButton_Click(object sender, RoutedEventArgs e)
+        {
+            // Modal: the main screen waits until the settings window is closed.
+            new SettingsWindowView { DataContext = new SettingsViewModel(), Owner = MainWindow.Instance }.ShowDialog();
         }
 
         #endregion

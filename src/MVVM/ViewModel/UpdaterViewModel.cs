@@ -84,7 +84,7 @@ namespace launcher.MVVM.ViewModel
         {
             try
             {
-                string GET_URL = "https://api.gamepanel.example/main/get/launcher/" + getLauncherID();
+                string GET_URL = gameSettingsModel.LauncherApiURL + getLauncherID();
                 HttpClient httpClient = new HttpClient();
                 var response = await httpClient.PostAsync(new Uri(GET_URL), null);
                 string json_data = await response.Content.ReadAsStringAsync();

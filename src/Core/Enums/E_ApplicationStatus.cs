@@ -1,0 +1,8 @@
+namespace launcher.Core.Enums
+{
+    internal enum E_ApplicationStatus
+    {
+        eGameDownloading,
+        eGameInstalled
+    }
+}

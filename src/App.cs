@@ -31,8 +31,9 @@ namespace launcher
             // exception types still show the dialog.
             if (!(e.ExceptionObject.GetType()
                     == typeof(System.IO.FileNotFoundException)))
-                showError("#11 Unhandled Exception: " +
-                          e.ExceptionObject.GetType().ToString());
+                // The error window is made on the UI thread, whichever thread raised the exception.
+                Current.Dispatcher.Invoke(() => showError("#11 Unhandled Exception: " +
+                          e.ExceptionObject.GetType().ToString()));
         }
         
         private void showError(string error_code)

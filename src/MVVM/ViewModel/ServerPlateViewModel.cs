@@ -145,7 +145,7 @@ namespace launcher.MVVM.ViewModel
                     {
                         ServerName = "Сервер оффлайн";
                         ServerPlayers = "offline";
-                        
+                        ServerOnline = 0;
                     }
                 });
                 await Task.Delay(15 * 1000);

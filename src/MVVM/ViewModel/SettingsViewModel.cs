@@ -93,6 +93,10 @@ namespace launcher.MVVM.ViewModel
                 {
                     IsGamePathEmpty = true;
                 }
+                else
+                {
+                    IsGamePathEmpty = false;
+                }
                 NotifyPropertyChanged("SelectedPath"); 
             }
         }
@@ -122,7 +126,7 @@ namespace launcher.MVVM.ViewModel
                 IsENBVisible = Visibility.Visible;
             }
 
-            if (!Directory.Exists(SelectedPath + "/shaders/"))
+            if (!string.IsNullOrEmpty(SelectedPath) && !Directory.Exists(SelectedPath + "/shaders/"))
             {
                 Directory.CreateDirectory(SelectedPath + "/shaders/");
             }
@@ -152,9 +156,11 @@ namespace launcher.MVVM.ViewModel
             {
                 using (var folderBrowserDialog = new FolderBrowserDialog())
                 {
-                    folderBrowserDialog.ShowDialog();
-                    SelectedPath = folderBrowserDialog.SelectedPath;
-                    _gameSettingsModel.GamePath = SelectedPath;
+                    if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
+                    {
+                        SelectedPath = folderBrowserDialog.SelectedPath;
+                        _gameSettingsModel.GamePath = SelectedPath;
+                    }
                 }
             });
             FixGameCommand = new RelayCommand(o =>
@@ -217,6 +223,11 @@ namespace launcher.MVVM.ViewModel
         }
         private void Update_DownloadCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                new CustomErrorsWindow("#13 (download)") { Owner = MainWindow.Instance }.ShowDialog();
+                return;
+            }
             File.Move(AppDomain.CurrentDomain.BaseDirectory + "/" + _launcherModel.launcher_name_exe + ".exe", AppDomain.CurrentDomain.BaseDirectory + "/launcher.exe.old");
             File.Move(AppDomain.CurrentDomain.BaseDirectory + "/launcher.tmp", AppDomain.CurrentDomain.BaseDirectory + _launcherModel.launcher_name_exe + ".exe");
             System.Diagnostics.Process.Start(AppDomain.CurrentDomain.BaseDirectory + _launcherModel.launcher_name_exe + ".exe");

@@ -64,6 +64,11 @@ namespace launcher.MVVM.ViewModel
         private async void setView()
         {
             await getLauncherInformation();
+            if (launcherModel == null)
+            {
+                System.Windows.Application.Current.Shutdown();
+                return;
+            }
             checkVersion();
         }
         private string getLauncherID()
@@ -165,7 +170,14 @@ namespace launcher.MVVM.ViewModel
 
         private void Update_DownloadCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            File.Move(System.Windows.Application.ResourceAssembly.Location, "launcher.exe.old");
+            if (e.Error != null || e.Cancelled)
+            {
+                showError("#13 (download)");
+                Logger.WriteLog("Ошибка при обновлении, код #13", "update_error");
+                System.Windows.Application.Current.Shutdown();
+                return;
+            }
+            File.Move(System.Windows.Application.ResourceAssembly.Location, AppDomain.CurrentDomain.BaseDirectory + "/launcher.exe.old");
             try
             {
                 File.Move(AppDomain.CurrentDomain.BaseDirectory + "/launcher.tmp", AppDomain.CurrentDomain.BaseDirectory + launcherModel.launcher_name_exe + ".exe");
@@ -174,6 +186,9 @@ namespace launcher.MVVM.ViewModel
             {
                 showError("#13 (move exe)");
                 Logger.WriteLog("Ошибка при обновлении, код #13", "update_error");
+                File.Move(AppDomain.CurrentDomain.BaseDirectory + "/launcher.exe.old", System.Windows.Application.ResourceAssembly.Location);
+                System.Windows.Application.Current.Shutdown();
+                return;
             }
 
             gameSettingsModel.LauncherVersion = launcherModel.launcher_version;

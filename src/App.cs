@@ -29,8 +29,8 @@ namespace launcher
         {
             // Exact type comparison: only FileNotFoundException itself is silenced; derived
             // exception types still show the dialog.
-            if (!(e.ExceptionObject.GetType()
-                    == typeof(System.IO.FileNotFoundException)))
+            if (e.ExceptionObject.GetType()
+                    != typeof(System.IO.FileNotFoundException))
                 // The error window is made on the UI thread, whichever thread raised the exception.
                 Current.Dispatcher.Invoke(() => showError("#11 Unhandled Exception: " +
                           e.ExceptionObject.GetType().ToString()));

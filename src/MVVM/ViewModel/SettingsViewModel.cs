@@ -119,7 +119,7 @@ namespace launcher.MVVM.ViewModel
             SelectedPath = _gameSettingsModel.GamePath;
             LauncherVersionText = LauncherModel.LauncherModelSelf.launcher_version;
             GameVersionText = LauncherModel.LauncherModelSelf.launcher_gameversion;
-            IsGamePathEmpty = SelectedPath != "" || _launcherModel.launcher_game_protect ? false : true;
+            IsGamePathEmpty = !(SelectedPath != "" || _launcherModel.launcher_game_protect);
             FixButtonVisibility = _launcherModel.launcher_game_protect ? Visibility.Visible : Visibility.Collapsed;
             if (LauncherModel.LauncherModelSelf.launcher_game == (int)E_Game_Type.crp)
             {

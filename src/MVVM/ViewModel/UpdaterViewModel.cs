@@ -58,7 +58,7 @@ namespace launcher.MVVM.ViewModel
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
         private async void setView()
@@ -94,9 +94,7 @@ namespace launcher.MVVM.ViewModel
                 var response = await httpClient.PostAsync(new Uri(GET_URL), null);
                 string json_data = await response.Content.ReadAsStringAsync();
                 launcherModel = JsonConvert.DeserializeObject<LauncherModel>(json_data);
-                Stopwatch stopwatch = new Stopwatch();
-                stopwatch.Start();
-                if (launcherModel.launcher_logo == null || launcherModel.launcher_logo == ""||launcherModel.launcher_logo == string.Empty)
+                if (string.IsNullOrEmpty(launcherModel.launcher_logo))
                 {
                     ProjectLogo = "/launcher;component/Assets/logo-dark.png";
                 }
@@ -105,7 +103,6 @@ namespace launcher.MVVM.ViewModel
                     ProjectLogo = launcherModel.launcher_logo;
                     App.Current.MainWindow.Icon = new System.Windows.Media.Imaging.BitmapImage(new Uri(launcherModel.launcher_logo));
                 }
-                stopwatch.Stop();
 
                 Logger.WriteLog("Информация с сервера получена", "api_info");
             }
